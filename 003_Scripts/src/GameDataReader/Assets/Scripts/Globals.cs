@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class Globals
+{
+    // SCENE NAMES
+    public static string MAIN_MENU_SCENE_NAME = "MainMenu";
+    public static string GAMEPLAY_SCENE_NAME = "TownLevel";
+}
