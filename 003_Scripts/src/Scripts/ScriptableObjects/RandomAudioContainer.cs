@@ -7,6 +7,8 @@ public class RandomAudioContainer : ScriptableObject
     [SerializeField] List<AudioClipWeight> audioClips = new List<AudioClipWeight>();
     [SerializeField] private Vector2 pitchRange = new Vector2(0.9f, 1.1f);
     [SerializeField] private Vector2 volumeRange = new Vector2(0.9f, 1.1f);
+    [SerializeField] private Transform target;
+    private GameObject outputContainer;
     
     public Vector2 PitchRange => pitchRange;
     public Vector2 VolumeRange => volumeRange;
@@ -49,5 +51,28 @@ public class RandomAudioContainer : ScriptableObject
         }
 
         return null;
+    }
+
+    /// <summary>
+    /// Makes an object that plays a random clip of the list, with a random volume and pitch.
+    /// </summary>
+    public void GenerateOutputContainer()
+    {
+        outputContainer = new GameObject(name + " Output");
+        AudioSource source = outputContainer.AddComponent<AudioSource>();
+        source.clip = GetRandomClip();
+        source.volume = RandomVolume;
+        source.pitch = RandomPitch;
+    }
+
+    /// <summary>
+    /// Puts the output container (made first if there is none) under the target.
+    /// </summary>
+    public void AttachToTarget()
+    {
+        if (outputContainer == null)
+            GenerateOutputContainer();
+
+        outputContainer.transform.SetParent(target);
     }
 }

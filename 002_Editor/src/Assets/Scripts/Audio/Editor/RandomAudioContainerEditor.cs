@@ -3,7 +3,7 @@ using UnityEditorInternal;
 using UnityEngine;
 
 [CustomEditor(typeof(RandomAudioContainer))]
-public class RandomAudioContainerEditor : Editor
+public partial class RandomAudioContainerEditor : Editor
 {
     SerializedProperty audioClipsProp;
     SerializedProperty pitchRangeProp;
@@ -94,6 +94,7 @@ public class RandomAudioContainerEditor : Editor
         EditorGUILayout.Space(5);
 
         list.DoLayoutList();
+        DrawOutputButtons();
 
         serializedObject.ApplyModifiedProperties();
     }

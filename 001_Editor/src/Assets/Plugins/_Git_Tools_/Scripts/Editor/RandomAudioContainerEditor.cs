@@ -1,12 +1,12 @@
 using UnityEngine;
 using UnityEditor;
 
-[CustomEditor(typeof(RandomAudioContainer))]
-public class RandomAudioContainerEditor : Editor
+// One class with 002_Editor's RandomAudioContainerEditor, which draws the rest of the inspector and calls this.
+public partial class RandomAudioContainerEditor : Editor
 {
-    public override void OnInspectorGUI()
+    private void DrawOutputButtons()
     {
-        DrawDefaultInspector();
+        EditorGUILayout.PropertyField(serializedObject.FindProperty("target"));
 
         var controller = (RandomAudioContainer) target;
 

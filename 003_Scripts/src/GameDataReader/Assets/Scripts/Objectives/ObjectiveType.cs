@@ -1,0 +1,12 @@
+public enum ObjectiveType
+{
+    None,
+    DogHydrant,
+    PigeonCar,
+    CarParking,
+    DronePigeon,
+    PersonLaugh,
+    MailboxFlop,
+    PigeonBark,
+    PeopleWave
+}
