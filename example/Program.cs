@@ -52,12 +52,10 @@ foreach (string click in new[] { null, "+", "Generate Output Container", "Track:
 }
 Console.WriteLine($"> {GameObject.Find("Footsteps Output")?.transform.parent?.name} holds the output container.");
 
-// The mask jumps on; the attach animation ends with its FinishedAttach event.
 void Possess(string name)
 {
-    GameObject body = GameObject.Find(name);
-    player.Possess(body.GetComponent<CharacterBody>());
-    Host.Run(0.5f);
-    body.GetComponentInChildren<MaskAttachVisual>().gameObject.SendMessage("FinishedAttach");
+    CharacterBody body = GameObject.Find(name).GetComponent<CharacterBody>();
+    player.Possess(body);
+    TownLevel.PlayAttach(body);
     Console.WriteLine($"> Possessing: {player.possessedCharacter?.gameObject.name ?? "nothing"}");
 }

@@ -9,6 +9,9 @@ using UnityEngine.UIElements;
 // Scenes and art are not part of the project: sprites and clips are blank placeholders.
 public static class TownLevel
 {
+    // The project's mixer asset: one for every load of the scene.
+    public static readonly AudioMixer MasterMixer = new AudioMixer();
+
     public static void Load()
     {
         SceneManager.scenes[Globals.GAMEPLAY_SCENE_NAME] = Build;
@@ -22,7 +25,7 @@ public static class TownLevel
         AudioSource sfx = audio.AddComponent<AudioSource>();
         AudioSource bgm = audio.AddComponent<AudioSource>(new { clip = new AudioClip { name = "MainMenuTheme" } });
         audio.AddComponent<AudioManager>(new { sfx2DAudioSource = sfx, bgmAudioSource = bgm });
-        Dictionary<string, object> music = new Dictionary<string, object> { ["masterMixer"] = new AudioMixer() };
+        Dictionary<string, object> music = new Dictionary<string, object> { ["masterMixer"] = MasterMixer };
         foreach ((string layer, int count) in new[] { ("base", 1), ("melody", 2), ("harmony1", 1), ("harmony2", 1), ("harmony3", 1), ("funPolice", 2) })
         {
             List<AudioSource> sources = new List<AudioSource>();
@@ -31,8 +34,8 @@ public static class TownLevel
             for (int i = 0; i < count; i++)
             {
                 sources.Add(audio.AddComponent<AudioSource>());
-                clips.Add(new AudioClip { name = layer + i });
-                groups.Add(new AudioMixerGroup { name = layer + i });
+                clips.Add(new AudioClip { name = $"{layer}[{i}]" });
+                groups.Add(new AudioMixerGroup { name = $"{layer}[{i}]" });
             }
             music[layer + "Sources"] = sources;
             music[layer + "Clips"] = clips;
@@ -69,7 +72,7 @@ public static class TownLevel
         drone.gameObject.AddComponent<AIC_Drone>();
 
         GameObject hydrant = new GameObject("Hydrant");
-        hydrant.transform.position = new Vector3(9f, 0f, 0f);
+        hydrant.transform.position = new Vector3(15f, 0f, -10f);
         hydrant.AddComponent<SphereCollider>(new { radius = 1f, isTrigger = true });
         hydrant.AddComponent<Objective_TagTrigger>(new { objectiveType = ObjectiveType.DogHydrant, targetTag = "Dog" });
 
@@ -78,7 +81,7 @@ public static class TownLevel
         new GameObject("FunPoliceSpawner").AddComponent<FunPoliceSpawner>(new
         {
             funPolicePrefab = funPolice,
-            spawnLocations = new[] { Marker("PoliceStation", new Vector3(0f, 0f, 30f)) },
+            spawnLocations = new[] { Marker("PoliceStation", new Vector3(0f, 0f, 60f)) },
         });
 
         Body<CB_FinalGoal>(new GameObject("FinalGoal"), new Vector3(0f, 0f, -8f), "Default");
@@ -86,6 +89,17 @@ public static class TownLevel
         GameObject gameOver = new GameObject("GameOver");
         gameOver.AddComponent<UIDocument>(new { uxml = "GameOver.uxml" });
         gameOver.AddComponent<GameOver>(new { winBackground = new Sprite(), loseBackground = new Sprite(), buttonSound = Sound("Click") });
+    }
+
+    // The host plays the attach animation that Possess triggered: it ends with its FinishedAttach event.
+    public static void PlayAttach(CharacterBody body)
+    {
+        MaskAttachVisual visual = body.GetComponentInChildren<MaskAttachVisual>();
+        Host.Run(0.5f);
+        if (visual.GetComponent<Animator>().triggers.Remove("Attach"))
+        {
+            visual.gameObject.SendMessage("FinishedAttach");
+        }
     }
 
     // A character: body, sphere and the mask's attach visual (its mesh hidden until the mask jumps on).
