@@ -26,7 +26,7 @@ public static class TownLevel
         AudioSource bgm = audio.AddComponent<AudioSource>(new { clip = new AudioClip { name = "MainMenuTheme" } });
         audio.AddComponent<AudioManager>(new { sfx2DAudioSource = sfx, bgmAudioSource = bgm });
         Dictionary<string, object> music = new Dictionary<string, object> { ["masterMixer"] = MasterMixer };
-        foreach ((string layer, int count) in new[] { ("base", 1), ("melody", 2), ("harmony1", 1), ("harmony2", 1), ("harmony3", 1), ("funPolice", 2) })
+        foreach ((string layer, int count) in new[] { ("base", 1), ("melody", 2), ("harmony1", 1), ("harmony2", 1), ("harmony3", 1), ("funPolice", 6) })
         {
             List<AudioSource> sources = new List<AudioSource>();
             List<AudioClip> clips = new List<AudioClip>();
