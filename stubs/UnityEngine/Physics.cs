@@ -56,7 +56,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            float dt = Time.fixedDeltaTime * Time.timeScale;
+            float dt = Time.deltaTime;
             foreach (Rigidbody body in Object.FindObjectsByType<Rigidbody>(FindObjectsSortMode.None))
             {
                 if (body.useGravity)
