@@ -45,7 +45,7 @@ public static class TownLevel
 
         GameObject cutscene = new GameObject("Cutscene");
         PlayableDirector director = cutscene.AddComponent<PlayableDirector>(new { duration = 2.0 });
-        CharacterBody mask = Body<CharacterBody>(new GameObject("Mask"), new Vector3(0f, 0f, 0f), "Mask", new { isMask = true });
+        CharacterBody mask = Body<CharacterBody>(new GameObject("Mask"), Vector3.zero, "Mask", new { isMask = true });
         new GameObject("GameManager").AddComponent<GameManager>(new
         {
             playerController = new GameObject("Player").AddComponent<PlayerController>(),

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force,
         Impulse
     }
 
@@ -18,9 +17,9 @@ namespace UnityEngine
         public bool useGravity = true;
 
         // Mass 1: an impulse changes the velocity by the force itself.
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            linearVelocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
+            linearVelocity += force;
         }
     }
 

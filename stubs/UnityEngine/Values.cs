@@ -54,14 +54,10 @@ namespace UnityEngine
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
+    // Rotations are not simulated: there is only the identity.
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public static Quaternion identity => new Quaternion { w = 1f };
+        public static Quaternion identity => default;
     }
 
     public static class Mathf
@@ -104,7 +100,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message, Object context = null) => Console.WriteLine(message);
+        public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message, Object context = null) => Console.WriteLine("Warning: " + message);
         public static void LogException(Exception exception) => Console.WriteLine($"Exception: {exception.GetType().Name}: {exception.Message}");
     }
