@@ -71,6 +71,7 @@ public class AudioTests : TownLevelTest
 
         GameObject output = GameObject.Find("Steps Output");
         Assert.NotNull(output.GetComponent<AudioSource>().clip);
+        Assert.True(output.GetComponent<AudioSource>().isPlaying);
         Draw("Track: Add Prefab Target");
         Assert.Same(speaker, output.transform.parent);
     }
@@ -111,9 +112,17 @@ public class AudioTests : TownLevelTest
 
         AudioSource[] music = UnityEngine.Object.FindObjectsByType<AudioSource>(FindObjectsSortMode.None).Where(s => s.clip?.name == "base[0]").ToArray();
         SceneManager.LoadScene(Globals.MAIN_MENU_SCENE_NAME);
+        Assert.Equal(-80f, Gain("harmony1[0]"));
         Host.Run(1.5f);
         Assert.Equal(-80f, Gain("base[0]"));
         Assert.Equal(-80f, Gain("funPolice[0]"));
         Assert.False(music.Single().isPlaying);
+
+        SceneManager.LoadScene(Globals.MAIN_MENU_SCENE_NAME);
+        Host.Run(0.5f);
+        TownLevel.Load();
+        Host.Run(1.5f);
+        Assert.True(music.Single().isPlaying);
+        Assert.Equal(0f, Gain("base[0]"));
     }
 }

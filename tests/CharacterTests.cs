@@ -15,6 +15,7 @@ public class CharacterTests : TownLevelTest
         personB.transform.position = personA.transform.position + new Vector3(0.5f, 0f, 0f);
         Host.Run(Time.fixedDeltaTime);
         Assert.Contains("Wave", personA.GetComponent<Animator>().triggers);
+        AssertComesToRest(personA);
     }
 
     [Fact]
@@ -59,6 +60,7 @@ public class CharacterTests : TownLevelTest
         Vector3 start = dog.transform.position;
         Host.Run(1f);
         Assert.True(Vector3.Distance(start, dog.transform.position) > 1.5f);
+        AssertComesToRest(dog);
     }
 
     [Fact]
@@ -72,6 +74,7 @@ public class CharacterTests : TownLevelTest
         Host.Run(11.5f);
         Assert.Equal(0f, drone.transform.position.y, 0.01);
         Assert.True(Vector3.Distance(start, drone.transform.position) > 0.5f);
+        AssertComesToRest(drone);
     }
 
     [Fact]
@@ -113,6 +116,8 @@ public class CharacterTests : TownLevelTest
         police.transform.position = dog.transform.position + new Vector3(0f, 0f, 9.5f);
         Host.Run(0.06f);
         Assert.Equal(2f, Speed(police), 0.01);
+        police.transform.position = dog.transform.position + new Vector3(0f, 0f, 10.5f);
+        AssertComesToRest(police);
     }
 
     [Fact]

@@ -28,6 +28,16 @@ public abstract class TownLevelTest
         return body.GetComponent<Rigidbody>().linearVelocity.magnitude;
     }
 
+    // Runs until the body stands still, as it does once its controller goes idle.
+    protected static void AssertComesToRest(CharacterBody body)
+    {
+        for (int i = 0; i < 1500 && Speed(body) > 0f; i++)
+        {
+            Host.Run(Time.fixedDeltaTime);
+        }
+        Assert.Equal(0f, Speed(body));
+    }
+
     protected static void Possess(CharacterBody body)
     {
         Player.Possess(body);

@@ -198,6 +198,11 @@ public class BGMManager : MonoBehaviour
         }
 
         masterMixer.GetFloat(groups[Mathf.Max(0, index)].name, out float startValue);
+        float[] startValues = new float[groups.Count];
+        for (int i = 0; i < groups.Count; i++)
+        {
+            masterMixer.GetFloat(groups[i].name, out startValues[i]);
+        }
 
         float count = 0f;
         while (count < blendTime || blendTime < 0)
@@ -214,7 +219,7 @@ public class BGMManager : MonoBehaviour
             {
                 for (int i = 0; i < groups.Count; i++)
                 {
-                    masterMixer.SetFloat(groups[i].name, currentValue);
+                    masterMixer.SetFloat(groups[i].name, blendTime < 0 ? gainTarget : Mathf.Lerp(startValues[i], gainTarget, Mathf.Clamp01(count / blendTime)));
                 }
             }
             else
@@ -250,6 +255,7 @@ public class BGMManager : MonoBehaviour
         }
         else
         {
+            StopAllCoroutines();
             SetGroupGain(baseGroups, normalGain, -1);
             PlayRandomMelody();
             

@@ -63,6 +63,7 @@ public class RandomAudioContainer : ScriptableObject
         source.clip = GetRandomClip();
         source.volume = RandomVolume;
         source.pitch = RandomPitch;
+        source.Play();
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ public class AIC_Dog : AIController
         switch (currentState)
         {
             case AIState_Dog.Idle:
-
+                characterBody.MoveAction(Vector2.zero);
                 break;
             case AIState_Dog.Wander:
                 randomMoveDirection = Random.insideUnitCircle.normalized;

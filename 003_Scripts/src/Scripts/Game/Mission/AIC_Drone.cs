@@ -52,6 +52,7 @@ public class AIC_Drone : AIController
         switch (currentState)
         {
             case AIState_Drone.Idle:
+                characterBody.MoveAction(Vector2.zero);
                 break;
             case AIState_Drone.Ascend:
                 break;

@@ -68,6 +68,7 @@ public class AIC_FunPolice : AIController
         switch (currentState)
         {
             case AIState_FunPolice.Idle:
+                characterBody.MoveAction(Vector2.zero);
                 break;
 
             case AIState_FunPolice.Wander:

@@ -53,6 +53,7 @@ public class AIC_Person : AIController
         switch (currentState)
         {
             case AIState_Person.Idle:
+                characterBody.MoveAction(Vector2.zero);
                 break;
 
             case AIState_Person.Wander:
