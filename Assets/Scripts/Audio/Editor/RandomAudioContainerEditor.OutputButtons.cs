@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEditor;
 
-// One class with 002_Editor's RandomAudioContainerEditor, which draws the rest of the inspector and calls this.
+// One class with RandomAudioContainerEditor.cs, which draws the rest of the inspector and calls this.
 public partial class RandomAudioContainerEditor : Editor
 {
     private void DrawOutputButtons()
