@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 public class FunPoliceSpawner : MonoBehaviour
 {
@@ -26,7 +25,7 @@ public class FunPoliceSpawner : MonoBehaviour
         int index = Random.Range(0, spawnLocations.Length);
         spawnLocation = spawnLocations[index];
         Vector3 spawnPosition = spawnLocation != null ? spawnLocation.position : transform.position;
-        GameObject spawnedFunPolice = Instantiate(funPolicePrefab, spawnPosition, Quaternion.identity);
+        Instantiate(funPolicePrefab, spawnPosition, Quaternion.identity);
         Debug.Log($"Spawned Fun Police at {spawnPosition}");
     }
 }

@@ -99,7 +99,7 @@ public class AudioManager : MonoBehaviour
         while (count < blendTime)
         {
             count += Time.deltaTime;
-            float alpha = (float)count / blendTime;
+            float alpha = count / blendTime;
             bgmAudioSource.volume = fadeOut ? 1f - alpha : alpha;
             yield return null;
         }

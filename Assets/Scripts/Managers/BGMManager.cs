@@ -135,10 +135,10 @@ public class BGMManager : MonoBehaviour
     }
     void PlayRandomMelody()
     {
-        int ri = Random.Range(0, melodyGroups.Count);
+        int melodyIndex = Random.Range(0, melodyGroups.Count);
         for (int i = 0; i < melodyGroups.Count; i++)
         {
-            float gain = i == ri ? normalGain : mutedGain;
+            float gain = i == melodyIndex ? normalGain : mutedGain;
             SetGroupGain(melodyGroups, gain, i);
         }
     }
